@@ -1019,8 +1019,7 @@ namespace InstallChecker
 				{
 					if (ctrlActSvc.Status == ServiceControllerStatus.Running)
 					{
-						// sComp is never assigned, so this message ends without a name.
-						RetVal = "(WARNING) MSSQL$ named instance is running: " + sComp;
+						RetVal = "(WARNING) MSSQL$ named instance is running: " + ctrlActSvc.ServiceName;
 					}
 				}
 
