@@ -107,7 +107,7 @@ namespace InstallChecker
 								regIE.Close();
 
 								//crack version to determine whether it is 4,5 or 6
-								ieMajorVer = Convert.ToInt16(strIEVersion[0]);
+								ieMajorVer = Convert.ToInt16(strIEVersion.Substring(0,1));
 								// The result of this call is discarded. It only throws if the
 								// version string is shorter than three characters.
 								Convert.ToInt16(strIEVersion[2]); //minor version
