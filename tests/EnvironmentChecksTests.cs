@@ -118,7 +118,6 @@ namespace InstallChecker.Tests
         public void IsMSIVerOKWantsVersion3dot1()
         {
             const string msi = "/msi.dll";
-            Assert.Equal("MSI Version is not Compatible.", checker.IsMSIVerOK());
             try
             {
                 WithFileVersion(msi, "3.1.4000.2435");
@@ -130,6 +129,7 @@ namespace InstallChecker.Tests
             {
                 File.Delete(msi);
             }
+            Assert.Equal("MSI Version is not Compatible.", checker.IsMSIVerOK());
         }
 
         private static void WithFileVersion(string path, string version)

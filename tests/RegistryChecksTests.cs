@@ -133,7 +133,6 @@ namespace InstallChecker.Tests
         [Fact]
         public void IsSimpleFileSharingOffReadsForceGuest()
         {
-            Assert.True(checker.IsSimpleFileSharingOff());
             using (var lsa = new ScratchKey(Registry.LocalMachine, @"SYSTEM\CurrentControlSet\Control\Lsa"))
             {
                 Assert.False(checker.IsSimpleFileSharingOff());
@@ -142,6 +141,7 @@ namespace InstallChecker.Tests
                 lsa.Key.SetValue("forceguest", 0);
                 Assert.False(checker.IsSimpleFileSharingOff());
             }
+            Assert.True(checker.IsSimpleFileSharingOff());
         }
 
         [Theory]
