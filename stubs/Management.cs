@@ -40,6 +40,7 @@ namespace System.Management
                 {
                     continue;
                 }
+                int split = line.IndexOf('=');
                 if (line.StartsWith("[") && line.EndsWith("]"))
                 {
                     string className = line.Substring(1, line.Length - 2);
@@ -49,9 +50,8 @@ namespace System.Management
                         found.Add(current);
                     }
                 }
-                else if (current != null && line.IndexOf('=') > 0)
+                else if (current != null && split > 0)
                 {
-                    int split = line.IndexOf('=');
                     current.Properties[line.Substring(0, split)] = line.Substring(split + 1);
                 }
             }
