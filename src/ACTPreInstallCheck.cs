@@ -1002,9 +1002,9 @@ namespace InstallChecker
 			q = new SelectQuery("Win32_Service");
 			s = new ManagementObjectSearcher(q);
 	
-			// The name given is used as ServiceName, so the comparisons below match only when the
-			// caller passes that exact string. A service that doesn't exist throws on Status, and
-			// that is swallowed, so the result is null.
+			// The name given may be a service name or a display name: ServiceName reads back the
+			// service's own name, DisplayName its display name. A service that doesn't exist
+			// throws, and that is swallowed, so the result is null.
 			ServiceController ctrlActSvc = new ServiceController();
 
 			//below will use service controller
@@ -1028,25 +1028,25 @@ namespace InstallChecker
 					RetVal = "(WARNING) ACT! Scheduler is running: " + ctrlActSvc.ServiceName;
 				}
 
-				if (ctrlActSvc.ServiceName == "TCP/IP NetBIOS Helper" && ctrlActSvc.Status != ServiceControllerStatus.Running)
+				if (ctrlActSvc.DisplayName == "TCP/IP NetBIOS Helper" && ctrlActSvc.Status != ServiceControllerStatus.Running)
 				{
 					
 					RetVal ="(ERROR) TCP/IP NetBIOS Helper service is stopped";
 				}
 
-				if (ctrlActSvc.ServiceName == "Server" && ctrlActSvc.Status != ServiceControllerStatus.Running)
+				if (ctrlActSvc.DisplayName == "Server" && ctrlActSvc.Status != ServiceControllerStatus.Running)
 				{
 					
 					RetVal="(ERROR) Lanman Server service is stopped";
 				}
 
-				if (ctrlActSvc.ServiceName == "Windows Installer" && ctrlActSvc.Status != ServiceControllerStatus.Running)
+				if (ctrlActSvc.DisplayName == "Windows Installer" && ctrlActSvc.Status != ServiceControllerStatus.Running)
 				{
 					
 					RetVal="(ERROR) Windows Installer service is disabled";
 				}
 
-				if (ctrlActSvc.ServiceName == "Workstation" && ctrlActSvc.Status != ServiceControllerStatus.Running)
+				if (ctrlActSvc.DisplayName == "Workstation" && ctrlActSvc.Status != ServiceControllerStatus.Running)
 				{
 					
 					RetVal="(ERROR) Workstation service stopped";

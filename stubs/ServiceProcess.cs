@@ -18,24 +18,38 @@ namespace System.ServiceProcess
 
     public class ServiceController
     {
-        public string ServiceName { get; set; }
+        private string name;
 
-        // The state of the service whose Name or DisplayName is ServiceName; none throws, as on Windows.
+        // Set by service name or display name; read back, as on Windows, as the service's own name.
+        public string ServiceName
+        {
+            get { return Service()["Name"].ToString(); }
+            set { name = value; }
+        }
+
+        public string DisplayName
+        {
+            get { return Service()["DisplayName"].ToString(); }
+        }
+
         public ServiceControllerStatus Status
         {
-            get
+            get { return (ServiceControllerStatus)Enum.Parse(typeof(ServiceControllerStatus), Service()["State"].ToString().Replace(" ", "")); }
+        }
+
+        // The service whose Name or DisplayName is the name set; none throws, as on Windows.
+        private ManagementObject Service()
+        {
+            foreach (ManagementObject service in new ManagementObjectSearcher(new SelectQuery("Win32_Service")).Get())
             {
-                foreach (ManagementObject service in new ManagementObjectSearcher(new SelectQuery("Win32_Service")).Get())
+                service.Properties.TryGetValue("Name", out string serviceName);
+                service.Properties.TryGetValue("DisplayName", out string displayName);
+                if (string.Equals(serviceName, name, StringComparison.OrdinalIgnoreCase) || string.Equals(displayName, name, StringComparison.OrdinalIgnoreCase))
                 {
-                    service.Properties.TryGetValue("Name", out string name);
-                    service.Properties.TryGetValue("DisplayName", out string displayName);
-                    if (string.Equals(name, ServiceName, StringComparison.OrdinalIgnoreCase) || string.Equals(displayName, ServiceName, StringComparison.OrdinalIgnoreCase))
-                    {
-                        return (ServiceControllerStatus)Enum.Parse(typeof(ServiceControllerStatus), service["State"].ToString().Replace(" ", ""));
-                    }
+                    return service;
                 }
-                throw new InvalidOperationException("Service " + ServiceName + " was not found on this computer.");
             }
+            throw new InvalidOperationException("Service " + name + " was not found on this computer.");
         }
     }
 }
