@@ -1567,11 +1567,11 @@ namespace InstallChecker
 				{
 					if ( String.Compare(strRegVal, "1") == 0 )
 					{
-						RetVal = true;
+						RetVal = false;
 					}
 					if ( String.Compare(strRegVal, "0") == 0 )
 					{
-						RetVal = false;
+						RetVal = true;
 					}
 
 

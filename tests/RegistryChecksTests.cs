@@ -137,9 +137,9 @@ namespace InstallChecker.Tests
             {
                 Assert.False(checker.IsSimpleFileSharingOff());
                 lsa.Key.SetValue("forceguest", 1);
-                Assert.True(checker.IsSimpleFileSharingOff());
-                lsa.Key.SetValue("forceguest", 0);
                 Assert.False(checker.IsSimpleFileSharingOff());
+                lsa.Key.SetValue("forceguest", 0);
+                Assert.True(checker.IsSimpleFileSharingOff());
             }
             Assert.True(checker.IsSimpleFileSharingOff());
         }
