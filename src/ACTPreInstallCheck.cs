@@ -377,8 +377,8 @@ namespace InstallChecker
 
 						if (osNameOK == true)
 						{
-							// The service pack must be exactly the value CheckSP expects for that
-							// OS family. Both lower and higher service packs fail.
+							// The service pack must be at least the one CheckSP expects for that
+							// OS family.
 							spVersion = disk["ServicePackMajorVersion"].ToString();
 							spResult = CheckSP(osName,spVersion);
 							if (spResult == false)
@@ -407,8 +407,8 @@ namespace InstallChecker
 
 
         /// <summary>
-        /// Returns true only when spValue equals the exact service pack string tied to the family
-        /// of osName. Names outside the three families always give false.
+        /// Returns true when spValue is at least the service pack tied to the family of osName.
+        /// Names outside the three families always give false.
         /// </summary>
         public bool CheckSP(string osName,string spValue)
 		{
@@ -418,7 +418,7 @@ namespace InstallChecker
 			//Win2000 checks
 			if (osName == "Microsoft Windows 2000 Server" || osName == "Microsoft Windows 2000 Professional" || osName == "Microsoft Windows 2000 Server Standard Edition" || osName == "Microsoft Windows 2000 Advanced Server")
 			{
-				if (spValue == "4")
+				if (Convert.ToInt16(spValue) >= 4)
 				{
 					TheResult = true;
 				}
@@ -426,7 +426,7 @@ namespace InstallChecker
 
 			if (osName == "Microsoft Windows Server 2003 Standard Edition" || osName == "Microsoft Windows Server 2003 for Small Business Server" || osName == "Microsoft Windows Server 2003 Enterprise Edition" || osName == "Microsoft Windows Server 2003 Web Edition" || osName == "Microsoft Windows Server 2003 R2 Enterprise Edition" || osName == "Microsoft Windows Server 2003 R2 Standard Edition" || osName == "Microsoft Windows Server 2003 R2 for Small Business Server")
 			{
-				if (spValue == "1")
+				if (Convert.ToInt16(spValue) >= 1)
 				{
 					TheResult = true;
 				}
@@ -434,7 +434,7 @@ namespace InstallChecker
 
 			if (osName == "Microsoft Windows XP Professional" || osName == "Microsoft Windows XP Home Edition")
 			{
-				if (spValue == "2")
+				if (Convert.ToInt16(spValue) >= 2)
 				{
 					TheResult = true;
 				}

@@ -31,9 +31,11 @@ namespace InstallChecker.Tests
         }
 
         [Fact]
-        public void IsValidSPWantsTheServicePackOfTheFamily()
+        public void IsValidSPWantsAtLeastTheServicePackOfTheFamily()
         {
             OperatingSystem(XpProfessional, "18", "2");
+            Assert.True(checker.IsValidSP());
+            OperatingSystem(XpProfessional, "18", "3");
             Assert.True(checker.IsValidSP());
             OperatingSystem(XpProfessional, "18", "1");
             Assert.False(checker.IsValidSP());
