@@ -73,7 +73,7 @@ namespace InstallChecker
 					// LastIndexOf gives -1, so the length is 3 and the result is the first three
 					// characters.
 					strIECommand = strIECommand.Substring(0, (strIECommand.LastIndexOf(".exe"))+4 );
-					
+				}
 
 					//use a FileInfo object to get just the filename from the full path
 					System.IO.FileInfo fi = new System.IO.FileInfo(strIECommand);
@@ -129,7 +129,6 @@ namespace InstallChecker
 					{
 						retVal = false;
 					}
-				}
 
 			}
 			finally

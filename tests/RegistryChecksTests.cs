@@ -148,6 +148,7 @@ namespace InstallChecker.Tests
         [InlineData("\"C:\\Program Files\\Internet Explorer\\iexplore.exe\" -nohome", "6.0.2900.2180", false)]
         [InlineData("\"C:\\Program Files\\Internet Explorer\\iexplore.exe\" -nohome", "7.0.5730.13", true)]
         [InlineData("\"C:\\Program Files\\Other Browser\\browser.exe\" -osint -url \"%1\"", "7.0.5730.13", false)]
+        [InlineData("C:\\Program Files\\Other Browser\\browser.exe", "7.0.5730.13", false)]
         public void IsIETheDefaultBrowserWantsVersion7OrLater(string command, string version, bool expected)
         {
             using (var open = new ScratchKey(Registry.ClassesRoot, @"HTTP\shell\open\command"))
