@@ -572,17 +572,16 @@ namespace InstallChecker
 				//indendifier issue 2
 				strArch = strProcID.Substring(0,3);
 				
-				// Only an Identifier starting with "x86" goes on to the processor-type and clock
-				// checks.
-				if ( strArch == "x86" )
+				// Only an Identifier starting with "x86", or with the 64-bit "AMD64", "EM64T" or
+				// "Intel64", goes on to the processor-type and clock checks.
+				if ( strArch == "x86" || strProcID.StartsWith("AMD64") || strProcID.StartsWith("EM64T") || strProcID.StartsWith("Intel64") )
 				{
 					//grabbing the digits from the Identifier value
 					//indendifier issue 3
-				    strPIndex = strProcID.Substring(11,(strProcID.IndexOf(" ")-1));
-                    // Substring's second argument is a length, not an end index: the length is one
-                    // less than the position of the first space, counted from offset 11. Each
-                    // Convert here expects the slice to be digits only; any other character
-                    // throws, and nothing in this method catches it.
+				    strPIndex = strProcID.Substring(strProcID.IndexOf(" ")+8,2);
+                    // The two characters after "Family " are the family number ("6 " or "15").
+                    // Each Convert here expects the slice to be digits, with at most a trailing
+                    // space; any other character throws, and nothing in this method catches it.
                     sArch = Convert.ToInt16(strPIndex);
 
 					//determine processor name
@@ -620,11 +619,14 @@ namespace InstallChecker
 				}
 				else
 				{
-					//if there is no "x86" in there
+					//if there is no "x86" or 64-bit prefix in there
 					retVal = "(ERROR) This is not an x86 or compatible processor";
 				}
 			}	
 			
+			//close key
+			objRegKeyLocalMachine.Close();
+
 			return retVal;
 
 		}// end GetProcessorTypeAndSpeed

@@ -19,6 +19,7 @@ namespace InstallChecker.Tests
 
         [Theory]
         [InlineData("x86 Family 6 Model 8 Stepping 3", 2400, null)]
+        [InlineData("AMD64 Family 15 Model 4 Stepping 10", 2400, null)]
         [InlineData("x86 Family 6 Model 8 Stepping 3", 500, "(ERROR) Unsupported microprocessor detected.")]
         [InlineData("x86 Family 15 Model 2 Stepping 9", 500, "(ERROR) Processor clock speed less than 550 Mhz:500")]
         [InlineData("x86 Family 15 Model 2 Stepping 9", null, "(WARNING) Unable to determine clock speed.")]
