@@ -1710,10 +1710,9 @@ namespace InstallChecker
 				{
 					System.Diagnostics.FileVersionInfo curVer = System.Diagnostics.FileVersionInfo.GetVersionInfo(sAppFolder + @"\msi.dll");
 
-					// Only the first three characters are compared, so "3.1" passes. So does
-					// "3.10", while "4.5" fails. The leading spaces on a mismatch are kept as part
-					// of the returned text.
-					if (curVer.FileVersion.Substring(0,3) == MSIVER_NEEDED)
+					// The file's major and minor version must be at least 3.1, so "4.5" passes too.
+					// The leading spaces on a mismatch are kept as part of the returned text.
+					if (new Version(curVer.FileMajorPart, curVer.FileMinorPart) >= new Version(MSIVER_NEEDED))
 						retval = "";
 					else
 						retval = "         " + curVer.FileVersion.ToString();

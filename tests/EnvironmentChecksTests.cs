@@ -115,7 +115,7 @@ namespace InstallChecker.Tests
         }
 
         [Fact]
-        public void IsMSIVerOKWantsVersion3dot1()
+        public void IsMSIVerOKWantsVersion3dot1OrLater()
         {
             const string msi = "/msi.dll";
             try
@@ -123,7 +123,9 @@ namespace InstallChecker.Tests
                 WithFileVersion(msi, "3.1.4000.2435");
                 Assert.Equal("", checker.IsMSIVerOK());
                 WithFileVersion(msi, "4.5.6001.22159");
-                Assert.Equal("         4.5.6001.22159", checker.IsMSIVerOK());
+                Assert.Equal("", checker.IsMSIVerOK());
+                WithFileVersion(msi, "2.0.2600.2");
+                Assert.Equal("         2.0.2600.2", checker.IsMSIVerOK());
             }
             finally
             {
