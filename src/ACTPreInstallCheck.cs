@@ -1594,14 +1594,9 @@ namespace InstallChecker
 			
 			try
 			{			
-				// The account name without its domain prefix and without spaces is used as the
-				// profile folder name. The folder is placed two levels above ApplicationData's
-				// folder.
-				string strdomuser = System.IO.Path.GetFileName(System.Security.Principal.WindowsIdentity.GetCurrent().Name).Replace(" ", "");
-
 				//set string to user application data
 
-				string MyAppData = string.Format("{0}\\{1}\\Application Data", Directory.GetParent(Directory.GetParent(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData)).FullName).FullName,strdomuser);
+				string MyAppData = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
 
 				DirectoryInfo diMyAppData = new DirectoryInfo(MyAppData);
 				diMyAppData.CreateSubdirectory("Test");

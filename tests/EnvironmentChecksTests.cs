@@ -5,7 +5,6 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
-using System.Security.Principal;
 using Microsoft.CSharp;
 using Xunit;
 
@@ -89,14 +88,16 @@ namespace InstallChecker.Tests
         [Fact]
         public void CanIWriteToAppDataReportsWhatStopsIt()
         {
+            // A profile laid out as on Vista, in a folder not named after the account.
             string top = Path.Combine(Path.GetTempPath(), "installchecker-profiles");
-            string appData = Path.Combine(top, Path.GetFileName(WindowsIdentity.GetCurrent().Name), "Application Data");
-            Directory.CreateDirectory(Path.GetDirectoryName(appData));
+            string appData = Path.Combine(top, "Users", "Owner", "AppData", "Roaming");
+            Directory.CreateDirectory(appData);
             string before = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(top, "home", ".config"));
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", appData);
             try
             {
                 Assert.Equal("", checker.CanIWriteToAppData());
+                Assert.Single(Directory.GetDirectories(Path.Combine(top, "Users", "Owner")));
                 Directory.Delete(appData);
                 File.WriteAllText(appData, "");
                 Assert.Contains("IOException", checker.CanIWriteToAppData());
