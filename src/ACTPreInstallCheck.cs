@@ -1180,7 +1180,7 @@ namespace InstallChecker
 				objRegKeyLocalMachine.Close();
 
 				//cmp registry value to value we are expecting
-				int CompResult = string.Compare(strMdacVer, "2.81.1117");
+				int CompResult = new Version(strMdacVer).CompareTo(new Version("2.81.1117"));
 
 				//if the value we got is smaller, the value will be < 0
 				if (CompResult < 0)
@@ -1207,8 +1207,7 @@ namespace InstallChecker
 			strVidVert=Convert.ToInt32(tempVidVert.ToString());
 			strVidHorz=Convert.ToInt32(r.Width.ToString());
 
-			// Both dimensions must be below the minimum to fail. For example, 1024x480 passes.
-			if (strVidVert < nswVidVert && strVidHorz < nswVidHorz)
+			if (strVidVert < nswVidVert || strVidHorz < nswVidHorz)
 			{
 				RetVal ="(ERROR) Video resolution is less than 800x600: "+ strVidHorz.ToString() +"x"+ strVidVert.ToString();
 			}
@@ -1346,7 +1345,7 @@ namespace InstallChecker
 			finally
 			{
 				//check to see if no network cards
-				if ( regSubKeys == null)
+				if ( regSubKeys == null || regSubKeys.Length == 0)
 				{
 					RetVal="(WARNING) No network card installed.";
 				
