@@ -175,20 +175,20 @@ namespace InstallChecker
 
 			// Each operating-system instance returned overwrites osOK, so the last one decides the
 			// result.
-			foreach (ManagementObject disk in s.Get())
+			foreach (ManagementObject os in s.Get())
 			{
-				osType = disk["OSType"].ToString();
+				osType = os["OSType"].ToString();
 
 				// OSType 18 is the WMI value for the Windows NT family. Any other value fails the
 				// check.
 				if (osType == "18")
 				{
-					osMajorVer = disk["Version"].ToString();
+					osMajorVer = os["Version"].ToString();
 					osMajorVer = osMajorVer.Substring(0,1);
 					if (osMajorVer == "5")
 					{
 
-						String osSystem = disk["Name"].ToString();
+						String osSystem = os["Name"].ToString();
 						// IndexOf("|") returning -1 would make Substring throw. Name is expected
 						// to hold the product name before the first "|".
 						osSystem = osSystem.Substring(0,osSystem.IndexOf("|"));
@@ -260,17 +260,17 @@ namespace InstallChecker
 
 			ManagementObjectSearcher s = new ManagementObjectSearcher(q);
 
-			foreach (ManagementObject disk in s.Get())
+			foreach (ManagementObject os in s.Get())
 			{
-				osType = disk["OSType"].ToString();
+				osType = os["OSType"].ToString();
 
 				if (osType == "18")
 				{
-					osMajorVer = disk["Version"].ToString();
+					osMajorVer = os["Version"].ToString();
 					osMajorVer = osMajorVer.Substring(0,1);
 					if (osMajorVer == "5")
 					{
-						String osVal = disk["Name"].ToString();
+						String osVal = os["Name"].ToString();
 						osVal = osVal.Substring(0,osVal.IndexOf("|"));
 						for (int i=0;i<osNames.Length;i++)
 						{
@@ -289,7 +289,7 @@ namespace InstallChecker
 					}
 					else
 					{
-						String osVal = disk["Name"].ToString();
+						String osVal = os["Name"].ToString();
 						osVal = osVal.Substring(0,osVal.IndexOf("|"));
 						RetVal = osVal + " osType="+ osType + " osMajorVer="+ osMajorVer;;
 					}
@@ -297,7 +297,7 @@ namespace InstallChecker
 					// "6". An empty string means the OS matched the list.
 					if (osMajorVer == "6")
 					{
-						String osVal = disk["Name"].ToString();
+						String osVal = os["Name"].ToString();
 						osVal = osVal.Substring(0,osVal.IndexOf("|"));
 						RetVal = osVal + " osType="+ osType + " osMajorVer="+ osMajorVer;;
 					}
@@ -305,7 +305,7 @@ namespace InstallChecker
 				}
 				else
 				{
-					String osVal = disk["Name"].ToString();
+					String osVal = os["Name"].ToString();
 					osVal = osVal.Substring(0,osVal.IndexOf("|"));
 					RetVal = osVal + " osType="+ osType + " osMajorVer="+ osMajorVer;;
 				}
@@ -350,19 +350,19 @@ namespace InstallChecker
 
 			ManagementObjectSearcher s = new ManagementObjectSearcher(q);
 	
-			foreach (ManagementObject disk in s.Get())
+			foreach (ManagementObject os in s.Get())
 			{
-				osType = disk["OSType"].ToString();
+				osType = os["OSType"].ToString();
 
 				if (osType == "18")
 				{
-					osMajorVer = disk["Version"].ToString();
+					osMajorVer = os["Version"].ToString();
 					osMajorVer = osMajorVer.Substring(0,1);
 					if (osMajorVer == "5")
 					{
 
 						//OsType OK now get OS name
-						String osName = disk["Name"].ToString();
+						String osName = os["Name"].ToString();
 						osName = osName.Substring(0,osName.IndexOf("|"));
 
 
@@ -378,7 +378,7 @@ namespace InstallChecker
 						{
 							// The service pack must be at least the one CheckSP expects for that
 							// OS family.
-							spVersion = disk["ServicePackMajorVersion"].ToString();
+							spVersion = os["ServicePackMajorVersion"].ToString();
 							spResult = CheckSP(osName,spVersion);
 							if (spResult == false)
 							{
@@ -500,9 +500,9 @@ namespace InstallChecker
 
 			ManagementObjectSearcher s = new ManagementObjectSearcher(q);
 
-			foreach (ManagementObject disk in s.Get())
+			foreach (ManagementObject os in s.Get())
 			{
-				TotalVis = Convert.ToInt64(disk["TotalVisibleMemorySize"]);
+				TotalVis = Convert.ToInt64(os["TotalVisibleMemorySize"]);
 
 			}
 
