@@ -1454,19 +1454,19 @@ namespace InstallChecker
 			bool retVal=true;
 
 			//set string to program files
-			string strMyDocs = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles).ToString();
+			string strProgFiles = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles).ToString();
 
 			//create dir object
-			DirectoryInfo diMyDocs = new DirectoryInfo(strMyDocs);
+			DirectoryInfo diProgFiles = new DirectoryInfo(strProgFiles);
 
 			try
 			{
 
 				//try to create subdir
-				diMyDocs.CreateSubdirectory("ActInstTestDir");
+				diProgFiles.CreateSubdirectory("ActInstTestDir");
 
 				//delete dir
-				Directory.Delete(strMyDocs + @"\" +"ActInstTestDir");
+				Directory.Delete(strProgFiles + @"\" +"ActInstTestDir");
 
 			}
 			catch (System.UnauthorizedAccessException)
@@ -1622,12 +1622,12 @@ namespace InstallChecker
 			{			
 				// The probe folder is "Application Data" under the parent of
 				// CommonApplicationData.
-				string MyAppData = string.Format("{0}\\Application Data", Directory.GetParent(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData)).FullName);
+				string AllUsersAppData = string.Format("{0}\\Application Data", Directory.GetParent(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData)).FullName);
 
-				DirectoryInfo diMyAppData = new DirectoryInfo(MyAppData);
-				diMyAppData.CreateSubdirectory("Test");
+				DirectoryInfo diAllUsersAppData = new DirectoryInfo(AllUsersAppData);
+				diAllUsersAppData.CreateSubdirectory("Test");
 
-				Directory.Delete(MyAppData + @"\" + "Test");
+				Directory.Delete(AllUsersAppData + @"\" + "Test");
 				RetVal = "";
 			}
 			catch (Exception e)
