@@ -533,14 +533,14 @@ namespace InstallChecker
 			//retreive processor type
 			string strArch=null;
 			
-			short sArch=0;
+			short sFamily=0;
 
-			//retrieve Processor index string
-			string strPIndex=null;
+			//retrieve processor family string
+			string strFamily=null;
 
 			
 
-			int protclock=0;
+			int procClock=0;
 
 			//Get reference to registry class
 			RegistryKey objRegKeyLocalMachine=null;
@@ -578,14 +578,14 @@ namespace InstallChecker
 				{
 					//grabbing the digits from the Identifier value
 					//indendifier issue 3
-				    strPIndex = strProcID.Substring(strProcID.IndexOf(" ")+8,2);
+				    strFamily = strProcID.Substring(strProcID.IndexOf(" ")+8,2);
                     // The two characters after "Family " are the family number ("6 " or "15").
                     // Each Convert here expects the slice to be digits, with at most a trailing
                     // space; any other character throws, and nothing in this method catches it.
-                    sArch = Convert.ToInt16(strPIndex);
+                    sFamily = Convert.ToInt16(strFamily);
 
 					//determine processor name
-					if ( ProcessorType(sArch)==false)
+					if ( ProcessorType(sFamily)==false)
 					{
 						retVal = "(ERROR) Unsupported microprocessor detected.";
 					}
@@ -606,12 +606,12 @@ namespace InstallChecker
 						if ( strProcClock!=null)
 						{
 							///convert string to number
-							protclock=Convert.ToInt32(strProcClock);
+							procClock=Convert.ToInt32(strProcClock);
 						
 							//registry value between 550 and 600 cannot be trusted.
-							if (protclock < 550)
+							if (procClock < 550)
 							{
-								retVal="(ERROR) Processor clock speed less than 550 Mhz:"+ protclock.ToString();
+								retVal="(ERROR) Processor clock speed less than 550 Mhz:"+ procClock.ToString();
 							}
 
 						}
@@ -635,12 +635,10 @@ namespace InstallChecker
 		private string GetArchType(short typeNum)
 		{
 			string retVal=null;
-
-            short strTemp = typeNum ;
 		
 			//Processor type values from Platform SDK winnt.h
 			//Processor architecture
-			switch (strTemp)
+			switch (typeNum)
 			{
 				case 0: //PROCESSOR_ARCHITECTURE_INTEL
 					retVal="x86";
@@ -672,11 +670,10 @@ namespace InstallChecker
 
 			//set return value to true
 			bool RetVal=true;
-			short strTemp = typeNum;
 
 			//Processor type values from Platform SDK winnt.h (reflect these codes)
 			//Processor types
-			switch (strTemp)
+			switch (typeNum)
 			{
 
 			//below are types that ACT! 7 will install on
@@ -759,12 +756,12 @@ namespace InstallChecker
 			string strMhz = objRegKeyLocalMachine.GetValue("~Mhz").ToString();
 			
 			//convert string to number
-			int nNum=0;
+			int nMhz=0;
 			// Convert.ToInt16 throws OverflowException for any value above 32767. The result is
 			// widened to int before the 545 threshold is applied.
-			nNum=Convert.ToInt16(strMhz);
+			nMhz=Convert.ToInt16(strMhz);
 			
-				if (nNum > 545)
+				if (nMhz > 545)
 				{
 					RetVal=true;
 				}
