@@ -284,14 +284,14 @@ namespace InstallChecker
 						{
 							// Only filled when the name is not in the list. On success RetVal
 							// stays empty.
-							RetVal = osVal + " osType="+ osType + " osMajorVer="+ osMajorVer;;
+							RetVal = osVal + " osType="+ osType + " osMajorVer="+ osMajorVer;
 						}
 					}
 					else
 					{
 						String osVal = os["Name"].ToString();
 						osVal = osVal.Substring(0,osVal.IndexOf("|"));
-						RetVal = osVal + " osType="+ osType + " osMajorVer="+ osMajorVer;;
+						RetVal = osVal + " osType="+ osType + " osMajorVer="+ osMajorVer;
 					}
 					// As in IsSuppotedOS, this overrides RetVal for a major version starting with
 					// "6". An empty string means the OS matched the list.
@@ -299,7 +299,7 @@ namespace InstallChecker
 					{
 						String osVal = os["Name"].ToString();
 						osVal = osVal.Substring(0,osVal.IndexOf("|"));
-						RetVal = osVal + " osType="+ osType + " osMajorVer="+ osMajorVer;;
+						RetVal = osVal + " osType="+ osType + " osMajorVer="+ osMajorVer;
 					}
 					
 				}
@@ -307,7 +307,7 @@ namespace InstallChecker
 				{
 					String osVal = os["Name"].ToString();
 					osVal = osVal.Substring(0,osVal.IndexOf("|"));
-					RetVal = osVal + " osType="+ osType + " osMajorVer="+ osMajorVer;;
+					RetVal = osVal + " osType="+ osType + " osMajorVer="+ osMajorVer;
 				}
 	
 			}
@@ -814,7 +814,7 @@ namespace InstallChecker
 			bool retVal=true;
 
 			//set string to user my documents
-			string strMyDocs = Environment.GetFolderPath(Environment.SpecialFolder.Personal).ToString();
+			string strMyDocs = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
 
 			//create dir object
 			DirectoryInfo diMyDocs = new DirectoryInfo(strMyDocs);
@@ -852,7 +852,7 @@ namespace InstallChecker
 			try
 			{
 				//set string to user my documents
-				string strMyDocs = Environment.GetFolderPath(Environment.SpecialFolder.Personal).ToString();
+				string strMyDocs = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
 
 				// A path starting with two backslashes is a network (UNC) share. Any failure
 				// counts as not UNC.
@@ -1084,7 +1084,7 @@ namespace InstallChecker
 					{
 						// Any subkey other than these three names sets the warning. Several extra
 						// keys still give the same single message.
-						if ( subKeys[i].ToString() != "80" && subKeys[i].ToString() != "ACT7"  && subKeys[i].ToString() != "Component Set" )
+						if ( subKeys[i] != "80" && subKeys[i] != "ACT7"  && subKeys[i] != "Component Set" )
 						{
 							RetVal = "(WARNING) Another SQL instance key is in the registry.";
 						}
@@ -1171,7 +1171,7 @@ namespace InstallChecker
 				//determine where last decimal point is
 				//we only need to keep the Major and Minor version portions of the number
 				//and ineed to strip off the Point Release section
-				strMdacVer = strMdacVer.Substring(0, objRegKeyLocalMachine.GetValue("Version").ToString().LastIndexOf("."));
+				strMdacVer = strMdacVer.Substring(0, strMdacVer.LastIndexOf("."));
 
 				//close key
 				objRegKeyLocalMachine.Close();
@@ -1193,20 +1193,19 @@ namespace InstallChecker
 		public string GetVideo()
 		{// begin GetVideo
 			string RetVal=null;
-			int strVidVert=0;
-			int strVidHorz=0;
-            int nswVidHorz = 800;
-			int nswVidVert = 600;
+			int vidVert=0;
+			int vidHorz=0;
+            int minVidHorz = 800;
+			int minVidVert = 600;
 
             Rectangle r = Screen.PrimaryScreen.Bounds;
-			int tempVidVert = r.Height;
 
-			strVidVert=Convert.ToInt32(tempVidVert.ToString());
-			strVidHorz=Convert.ToInt32(r.Width.ToString());
+			vidVert=r.Height;
+			vidHorz=r.Width;
 
-			if (strVidVert < nswVidVert || strVidHorz < nswVidHorz)
+			if (vidVert < minVidVert || vidHorz < minVidHorz)
 			{
-				RetVal ="(ERROR) Video resolution is less than 800x600: "+ strVidHorz.ToString() +"x"+ strVidVert.ToString();
+				RetVal ="(ERROR) Video resolution is less than 800x600: "+ vidHorz.ToString() +"x"+ vidVert.ToString();
 			}
 
 			return RetVal;
@@ -1451,7 +1450,7 @@ namespace InstallChecker
 			bool retVal=true;
 
 			//set string to program files
-			string strProgFiles = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles).ToString();
+			string strProgFiles = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles);
 
 			//create dir object
 			DirectoryInfo diProgFiles = new DirectoryInfo(strProgFiles);
