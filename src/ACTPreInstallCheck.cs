@@ -890,9 +890,9 @@ namespace InstallChecker
 					// PartComponent is an object path with the driver name in double quotes. The
 					// text between the first and last quote is compared with "Tcpip".
 					String sService = sComp.Substring(sComp.IndexOf(@"""") + 1);
-					String sService1 = sService.Substring(0,sService.LastIndexOf(@""""));
+					String sDriverName = sService.Substring(0,sService.LastIndexOf(@""""));
 
-					if (sService1 == "Tcpip")
+					if (sDriverName == "Tcpip")
 					{
 						TcpExists = true;
 					}
@@ -1289,15 +1289,15 @@ namespace InstallChecker
 			
 			ManagementObjectSearcher s = new ManagementObjectSearcher(q);
 
-			short actType;
+			short driveType;
 
 			foreach (ManagementObject disk in s.Get())
 			{
 
-				actType = Convert.ToInt16(disk["DriveType"]);
+				driveType = Convert.ToInt16(disk["DriveType"]);
 				//only concerned with local drives
 				//driveType=2 means removable drive
-				if (actType == 2 || actType == 3)
+				if (driveType == 2 || driveType == 3)
 				{
 					blnCompressed = Convert.ToBoolean(disk["Compressed"]);
 
