@@ -75,60 +75,60 @@ namespace InstallChecker
 					strIECommand = strIECommand.Substring(0, (strIECommand.LastIndexOf(".exe"))+4 );
 				}
 
-					//use a FileInfo object to get just the filename from the full path
-					System.IO.FileInfo fi = new System.IO.FileInfo(strIECommand);
+				//use a FileInfo object to get just the filename from the full path
+				System.IO.FileInfo fi = new System.IO.FileInfo(strIECommand);
 
-					if ( fi.Name == "iexplore.exe" )
-					{
+				if ( fi.Name == "iexplore.exe" )
+				{
 
-						//Open registry key 
-						
-						try
-						{
-							regIE = Registry.LocalMachine.OpenSubKey( @"SOFTWARE\Microsoft\Internet Explorer");
-						
-						}
-						catch 
-						{
-							retVal = false;
-						}
+					//Open registry key 
 					
-						finally
-						{
-
-							//if registry key open then get version information
-							if ( regIE != null )
-							{
-
-								//get string representing IE version
-								strIEVersion = regIE.GetValue("Version").ToString();
-
-								//close key
-								regIE.Close();
-
-								//crack version to determine whether it is 4,5 or 6
-								ieMajorVer = Convert.ToInt16(strIEVersion.Substring(0,1));
-								// The result of this call is discarded. It only throws if the
-								// version string is shorter than three characters.
-								Convert.ToInt16(strIEVersion[2]); //minor version
-
-								if ( ieMajorVer > 6 )
-								{
-									retVal = true;
-								}
-								else
-								{
-									retVal = false;
-								}
-
-							}
-						}
+					try
+					{
+						regIE = Registry.LocalMachine.OpenSubKey( @"SOFTWARE\Microsoft\Internet Explorer");
 					
 					}
-					else
+					catch 
 					{
 						retVal = false;
 					}
+				
+					finally
+					{
+
+						//if registry key open then get version information
+						if ( regIE != null )
+						{
+
+							//get string representing IE version
+							strIEVersion = regIE.GetValue("Version").ToString();
+
+							//close key
+							regIE.Close();
+
+							//crack version to determine whether it is 4,5 or 6
+							ieMajorVer = Convert.ToInt16(strIEVersion.Substring(0,1));
+							// The result of this call is discarded. It only throws if the
+							// version string is shorter than three characters.
+							Convert.ToInt16(strIEVersion[2]); //minor version
+
+							if ( ieMajorVer > 6 )
+							{
+								retVal = true;
+							}
+							else
+							{
+								retVal = false;
+							}
+
+						}
+					}
+				
+				}
+				else
+				{
+					retVal = false;
+				}
 
 			}
 			finally
