@@ -19,12 +19,13 @@ namespace System.ServiceProcess
     public class ServiceController
     {
         private string name;
+        private ManagementObject service;
 
         // Set by service name or display name; read back, as on Windows, as the service's own name.
         public string ServiceName
         {
             get { return Service()["Name"].ToString(); }
-            set { name = value; }
+            set { name = value; service = null; }
         }
 
         public string DisplayName
@@ -37,16 +38,21 @@ namespace System.ServiceProcess
             get { return (ServiceControllerStatus)Enum.Parse(typeof(ServiceControllerStatus), Service()["State"].ToString().Replace(" ", "")); }
         }
 
-        // The service whose Name or DisplayName is the name set; none throws, as on Windows.
+        // The service whose Name or DisplayName is the name set, looked up once, as on Windows, where
+        // Status too stays as read until Refresh; none throws.
         private ManagementObject Service()
         {
-            foreach (ManagementObject service in new ManagementObjectSearcher(new SelectQuery("Win32_Service")).Get())
+            if (service != null)
             {
-                service.Properties.TryGetValue("Name", out string serviceName);
-                service.Properties.TryGetValue("DisplayName", out string displayName);
+                return service;
+            }
+            foreach (ManagementObject candidate in new ManagementObjectSearcher(new SelectQuery("Win32_Service")).Get())
+            {
+                candidate.Properties.TryGetValue("Name", out string serviceName);
+                candidate.Properties.TryGetValue("DisplayName", out string displayName);
                 if (string.Equals(serviceName, name, StringComparison.OrdinalIgnoreCase) || string.Equals(displayName, name, StringComparison.OrdinalIgnoreCase))
                 {
-                    return service;
+                    return service = candidate;
                 }
             }
             throw new InvalidOperationException("Service " + name + " was not found on this computer.");
